@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PooledObject : MonoBehaviour
+{
+	public int id;
+
+	public bool used;
+}

@@ -1,0 +1,25 @@
+using System;
+using UnityEngine;
+
+public class Victim : MonoBehaviour
+{
+	public TextMesh lblNum;
+
+	public int num = 100;
+
+	private void Start()
+	{
+		this.lblNum.text = string.Empty + this.num;
+	}
+
+	private void OnTriggerEnter(Collider other)
+	{
+		Zombie component = other.GetComponent<Zombie>();
+		if (component != null)
+		{
+			component.AddZombie(this.num);
+			UnityEngine.Object.Destroy(base.gameObject);
+			MonoSingleton<SFXPlayer>.Instance().Play(SFXLibrary.instance.collect, false, false, 1f);
+		}
+	}
+}

@@ -1,0 +1,314 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Zombie : MonoBehaviour
+{
+	public float speed;
+
+	private float baseSpeed = 10f;
+
+	private Rigidbody rb;
+
+	public Zombie next;
+
+	public Zombie prev;
+
+	private float distanceBetween = 1.5f;
+
+	public int length;
+
+	public GameObject bloodPrefab;
+
+	private float immortalTimer;
+
+	public bool immortal
+	{
+		get
+		{
+			return this.immortalTimer > 0f;
+		}
+		private set
+		{
+		}
+	}
+
+	public Renderer renderer;
+
+	private Vector3 cameraShift = new Vector3(0f, 31f, -10f);
+
+	private float distance;
+
+	public GameObject lblLength;
+
+	public bool log;
+
+	private float prevZ;
+
+	private Vector3 vel;
+
+	private bool jump;
+
+	private List<float> jumps = new List<float>();
+
+	private List<Vector3> path = new List<Vector3>();
+
+	private int maxIntances = 12;
+
+	private List<Obstacle> obstacles = new List<Obstacle>();
+
+	public Obstacle obstacle;
+
+	public Vector3 normal;
+
+	private void Start()
+	{
+		this.rb = base.GetComponent<Rigidbody>();
+		if (this.next != null)
+		{
+			this.next.prev = this;
+		}
+		this.prevZ = base.transform.position.z;
+	}
+
+	public void SetSkin(Material mat)
+	{
+		this.renderer.material = mat;
+	}
+
+	public void SetDist(float d)
+	{
+		this.distance = d;
+	}
+
+	private void Update()
+	{
+		if (ZombieGameController.state != ZombieGameController.GameState.play)
+		{
+			return;
+		}
+		if (this.next != null)
+		{
+			return;
+		}
+		if (this.immortalTimer > 0f)
+		{
+			this.immortalTimer -= Time.deltaTime;
+		}
+		if (this.prev != null)
+		{
+			this.path.Add(base.transform.position);
+		}
+		if (this.path.Count > this.length)
+		{
+			this.path.RemoveAt(0);
+		}
+		if (this.jumps.Count > 0 && base.transform.position.z >= this.jumps[0] - 0.1f)
+		{
+			this.Jump();
+			this.jumps.RemoveAt(0);
+		}
+		this.speed = this.baseSpeed + this.distance / 100f;
+		if (this.immortal)
+		{
+			this.speed += 10f;
+		}
+		if (this.jump)
+		{
+			this.jump = false;
+		}
+		Vector3 vector = this.speed * Vector3.forward;
+		base.transform.position += vector * Time.deltaTime;
+		if (this.next == null)
+		{
+			Vector3 position = base.transform.position + this.cameraShift;
+			position.x = -2f;
+			position.z = Mathf.Max(Camera.main.transform.position.z, position.z);
+			Camera.main.transform.position = position;
+			this.lblLength.transform.position = base.transform.position + 2f * Vector3.up + 2f * Vector3.forward;
+		}
+		this.Recalculate();
+	}
+
+	public void Recalculate()
+	{
+		Zombie zombie = this;
+		if (this.log)
+		{
+			Debug.Log("Recalculate");
+		}
+		while (zombie.prev != null)
+		{
+			Vector3 position = zombie.transform.position;
+			Vector3 position2 = zombie.prev.transform.position;
+			Vector3 vector = position2 - position;
+			vector.y = 0f;
+			float magnitude = vector.magnitude;
+			if (magnitude > this.distanceBetween)
+			{
+				zombie.prev.transform.position = zombie.transform.position + this.distanceBetween * vector.normalized;
+				zombie = zombie.prev;
+			}
+			else
+			{
+				zombie = zombie.prev;
+			}
+		}
+	}
+
+	private void LateUpdate()
+	{
+	}
+
+	public void Jump()
+	{
+		if (this.next == null)
+		{
+			this.rb.AddForce(8f * Vector3.up, ForceMode.Impulse);
+		}
+		else
+		{
+			this.jump = true;
+		}
+	}
+
+	public void AddJumpPos(float z)
+	{
+		this.jumps.Add(z);
+		if (this.prev != null)
+		{
+			this.prev.AddJumpPos(z);
+		}
+	}
+
+	public Vector3 GetNextPos()
+	{
+		if (this.path.Count > 0)
+		{
+			return this.path[0];
+		}
+		return base.transform.position;
+	}
+
+	public bool RemovePos()
+	{
+		if (this.path.Count > 0)
+		{
+			this.path.RemoveAt(0);
+			return true;
+		}
+		return false;
+	}
+
+	private void FixedUpdate()
+	{
+	}
+
+	private void OnCollisionEnter(Collision col)
+	{
+		Obstacle component = col.collider.GetComponent<Obstacle>();
+		if (component != null)
+		{
+			if (!this.obstacles.Contains(component))
+			{
+				this.obstacles.Add(component);
+			}
+			if (this.obstacle == null)
+			{
+				this.obstacle = component;
+				this.normal = col.contacts[0].normal;
+			}
+		}
+	}
+
+	private void OnCollisionExit(Collision col)
+	{
+		Obstacle component = col.collider.GetComponent<Obstacle>();
+		if (component != null)
+		{
+			if (this.obstacles.Contains(component))
+			{
+				this.obstacles.Remove(component);
+			}
+			if (component == this.obstacle)
+			{
+				this.obstacle = null;
+				this.normal = Vector3.zero;
+				if (this.obstacles.Count > 0)
+				{
+					this.obstacle = this.obstacles[0];
+				}
+			}
+		}
+	}
+
+	private void OnCollisionStay(Collision col)
+	{
+		if (this.log)
+		{
+			Debug.Log("Stay " + col.collider);
+		}
+		if (this.obstacle != null && col.collider.GetComponent<Obstacle>() == this.obstacle)
+		{
+			this.normal = col.contacts[0].normal;
+		}
+	}
+
+	public void Die()
+	{
+		if (this.immortal)
+		{
+			UnityEngine.Object.Destroy(this.obstacle.gameObject);
+		}
+		else if (this.obstacle != null && !this.obstacle.infinitLifes)
+		{
+			Obstacle obstacle = this.obstacle;
+			obstacle.health--;
+			this.obstacle.SetNum();
+			if (this.obstacle.health <= 0)
+			{
+				UnityEngine.Object.Destroy(this.obstacle.gameObject);
+				if (this.obstacle.super && this.prev != null)
+				{
+					this.prev.immortalTimer = 10f;
+				}
+			}
+		}
+		if (!this.immortal)
+		{
+			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.bloodPrefab);
+			gameObject.transform.position = base.transform.position + Vector3.up;
+			MonoSingleton<SFXPlayer>.Instance().Play(SFXLibrary.instance.crash, false, true, 1f);
+		}
+	}
+
+	public void AddZombie(int num)
+	{
+		Zombie zombie = this;
+		while (zombie.next != null)
+		{
+			zombie = zombie.next;
+		}
+		int num2 = zombie.length;
+		num2 += num;
+		zombie.length = num2;
+		Zombie zombie2 = zombie;
+		int i = 1;
+		while (zombie2.prev != null)
+		{
+			zombie2.length = num2;
+			zombie2 = zombie2.prev;
+			i++;
+		}
+		while (i < this.maxIntances && i < num2)
+		{
+			Zombie zombie3 = UnityEngine.Object.Instantiate<Zombie>(zombie2);
+			zombie2.prev = zombie3;
+			zombie3.next = zombie2;
+			zombie3.transform.position = zombie2.transform.position;
+			zombie3.length = num2;
+			zombie2 = zombie3;
+			i++;
+		}
+	}
+}
