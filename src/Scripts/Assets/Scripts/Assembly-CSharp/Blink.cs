@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class Blink : MonoBehaviour
+{
+	public Renderer target;
+
+	public float period = 0.2f;
+
+	private float timer;
+
+	private void Update()
+	{
+		this.timer += Time.deltaTime;
+		if (this.timer >= this.period)
+		{
+			this.timer = 0f;
+			this.target.enabled = !this.target.enabled;
+		}
+	}
+
+	private void OnDisable()
+	{
+		this.target.enabled = true;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Logger : MonoSingleton<Logger>
+{
+	public void Log(string message)
+	{
+		Debug.Log(message);
+	}
+}
