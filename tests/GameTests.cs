@@ -157,6 +157,11 @@ public class GameTests
 	{
 		Play();
 		Victim victim = Place<Victim>(Scene.generator.victimPrefab, 0, 5);
+		victim.num = 8;
+		Frames(1);
+		Assert.Equal("8", victim.lblNum.text);
+		victim.gameObject.SetActive(false);
+		victim.gameObject.SetActive(true);
 		victim.num = 20;
 		Frames(1);
 		Assert.Equal("20", victim.lblNum.text);

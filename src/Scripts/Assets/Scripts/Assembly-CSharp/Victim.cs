@@ -7,7 +7,7 @@ public class Victim : MonoBehaviour
 
 	public int num = 100;
 
-	private void Start()
+	private void Update()
 	{
 		this.lblNum.text = string.Empty + this.num;
 	}
