@@ -60,7 +60,7 @@ public static class Program
 		{
 			Vector3 leader = controller.zombie.transform.position;
 			Console.WriteLine($"distance {controller.lblDistance.text}, speed {controller.lblSpeed.text}, horde {controller.lblZombieLength.text}; leader at x {leader.x:F1}, z {leader.z:F1}");
-			var ahead = UnityEngine.Object.FindObjectsOfType<Obstacle>().Select(obstacle => (obstacle.transform.position, obstacle.infinitLifes ? "wall" : obstacle.super ? $"super car [{obstacle.lblNum.text}]" : $"car [{obstacle.lblNum.text}]"))
+			var ahead = UnityEngine.Object.FindObjectsOfType<Obstacle>().Select(obstacle => (obstacle.transform.position, obstacle.infinitLifes ? "wall" : obstacle.imgSuper.activeSelf ? $"super car [{obstacle.lblNum.text}]" : $"car [{obstacle.lblNum.text}]"))
 				.Concat(UnityEngine.Object.FindObjectsOfType<Victim>().Select(victim => (victim.transform.position, $"victim ({victim.lblNum.text})")))
 				.Where(thing => thing.position.z >= leader.z && thing.position.z <= leader.z + 40).OrderBy(thing => thing.position.z);
 			Console.WriteLine("ahead: " + string.Join("; ", ahead.Select(thing => $"{thing.Item2} x {thing.position.x:F1} +{thing.position.z - leader.z:F0}")));

@@ -4,7 +4,7 @@ public class Blink : MonoBehaviour
 {
 	public Renderer target;
 
-	public float period = 0.2f;
+	private float period = 0.2f;
 
 	private float timer;
 
