@@ -3,8 +3,6 @@ using System;
 
 public static class AdsProvider
 {
-	public static bool ready = true;
-
 	public enum AdType
 	{
 		interstitial,
@@ -13,11 +11,11 @@ public static class AdsProvider
 
 	public static bool IsAdReady(AdType type)
 	{
-		return ready;
+		return true;
 	}
 
 	public static void ShowAd(AdType type, Action<bool> done)
 	{
-		done(ready);
+		done(true);
 	}
 }

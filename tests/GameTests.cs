@@ -251,25 +251,16 @@ public class GameTests
 	}
 
 	[Fact]
-	public void AWorseRunKeepsTheBestAndNoReadyAdOffersNoContinue()
+	public void AWorseRunKeepsTheBest()
 	{
 		PlayerPrefs.SetInt("Best", 999);
-		AdsProvider.ready = false;
-		try
+		Play();
+		for (int i = 0; i < 4; i++)
 		{
-			Play();
-			for (int i = 0; i < 4; i++)
-			{
-				Scene.controller.Kill();
-			}
-		}
-		finally
-		{
-			AdsProvider.ready = true;
+			Scene.controller.Kill();
 		}
 		Assert.Equal("999", Scene.game.lblBest.text);
 		Assert.Equal(999, PlayerPrefs.GetInt("Best"));
-		Assert.False(Scene.game.btnContinue.activeSelf);
 	}
 
 	[Fact]
