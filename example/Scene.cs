@@ -78,8 +78,9 @@ public static class Scene
 		for (int i = 0; i < 3; i++)
 		{
 			PooledObject car = Prefab("Car" + i, 1 + i);
-			car.gameObject.AddComponent<Obstacle>().lblNum = car.gameObject.AddComponent<TextMesh>();
-			car.GetComponent<Obstacle>().imgSuper = Make("Super", car.gameObject);
+			Obstacle obstacle = car.gameObject.AddComponent<Obstacle>();
+			obstacle.lblNum = car.gameObject.AddComponent<TextMesh>();
+			obstacle.imgSuper = Make("Super", car.gameObject);
 			Box(car.gameObject, new Vector3(0, 1, 0), new Vector3(3, 2, 4), false);
 			generator.cars.Add(car);
 		}

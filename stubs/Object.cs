@@ -185,13 +185,9 @@ namespace UnityEngine
 
 		public void SetActive(bool value)
 		{
-			if (active == value)
-			{
-				return;
-			}
-			bool parentActive = transform.parent == null || transform.parent.go.activeInHierarchy;
+			bool wasActive = activeInHierarchy;
 			active = value;
-			if (parentActive)
+			if (activeInHierarchy != wasActive)
 			{
 				Host.Activate(this, value);
 			}

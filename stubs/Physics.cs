@@ -169,10 +169,11 @@ namespace UnityEngine
 				bool inside = true;
 				for (int axis = 0; axis < 3; axis++)
 				{
-					inside &= origin[axis] > min[axis] && origin[axis] < max[axis];
+					bool within = origin[axis] > min[axis] && origin[axis] < max[axis];
+					inside &= within;
 					if (Math.Abs(direction[axis]) < 1e-6f)
 					{
-						exit = origin[axis] > min[axis] && origin[axis] < max[axis] ? exit : -1;
+						exit = within ? exit : -1;
 						continue;
 					}
 					float near = (min[axis] - origin[axis]) / direction[axis], far = (max[axis] - origin[axis]) / direction[axis];
