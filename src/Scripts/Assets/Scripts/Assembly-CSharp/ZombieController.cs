@@ -266,11 +266,11 @@ public class ZombieController : MonoBehaviour
 		this.leftObst = -1f;
 		this.rightObst = -1f;
 		RaycastHit raycastHit;
-		if (Physics.SphereCast(this.zombie.transform.position + Vector3.up, 0.4f, Vector3.left, out raycastHit, 20f, ~LayerMask.NameToLayer("Obstacle")))
+		if (Physics.SphereCast(this.zombie.transform.position + Vector3.up, 0.4f, Vector3.left, out raycastHit, 20f, 1 << LayerMask.NameToLayer("Obstacle")))
 		{
 			this.leftObst = raycastHit.distance;
 		}
-		if (Physics.SphereCast(this.zombie.transform.position + Vector3.up, 0.4f, Vector3.right, out raycastHit, 20f, ~LayerMask.NameToLayer("Obstacle")))
+		if (Physics.SphereCast(this.zombie.transform.position + Vector3.up, 0.4f, Vector3.right, out raycastHit, 20f, 1 << LayerMask.NameToLayer("Obstacle")))
 		{
 			this.rightObst = raycastHit.distance;
 		}
