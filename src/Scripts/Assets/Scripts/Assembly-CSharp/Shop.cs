@@ -38,16 +38,16 @@ public class Shop : MonoBehaviour
 	private void Apply()
 	{
 		this.zombie.SetSkin(this.skins[this.currSkin]);
-		int @int = PlayerPrefs.GetInt("AdsWatched" + this.currSkin);
+		int adsWatched = PlayerPrefs.GetInt("AdsWatched" + this.currSkin);
 		if (this.currSkin >= 0 && this.currSkin < this.prices.Count)
 		{
-			if (@int >= this.prices[this.currSkin])
+			if (adsWatched >= this.prices[this.currSkin])
 			{
 				PlayerPrefs.SetInt("Skin" + this.currSkin + "Opened", 1);
 			}
 			else
 			{
-				this.lblNumAds.text = "x" + (this.prices[this.currSkin] - @int);
+				this.lblNumAds.text = "x" + (this.prices[this.currSkin] - adsWatched);
 			}
 		}
 		if (PlayerPrefs.GetInt("Skin" + this.currSkin + "Opened", 0) == 1)
@@ -94,10 +94,10 @@ public class Shop : MonoBehaviour
 			{
 				return;
 			}
-			int num = PlayerPrefs.GetInt("AdsWatched" + this.currSkin, 0);
-			num++;
-			PlayerPrefs.SetInt("AdsWatched" + this.currSkin, num);
-			if (this.currSkin >= 0 && this.currSkin < this.prices.Count && num >= this.prices[this.currSkin])
+			int adsWatched = PlayerPrefs.GetInt("AdsWatched" + this.currSkin, 0);
+			adsWatched++;
+			PlayerPrefs.SetInt("AdsWatched" + this.currSkin, adsWatched);
+			if (this.currSkin >= 0 && this.currSkin < this.prices.Count && adsWatched >= this.prices[this.currSkin])
 			{
 				PlayerPrefs.SetInt("Skin" + this.currSkin + "Opened", 1);
 			}

@@ -14,10 +14,10 @@ public class Victim : MonoBehaviour
 
 	private void OnTriggerEnter(Collider other)
 	{
-		Zombie component = other.GetComponent<Zombie>();
-		if (component != null)
+		Zombie zombie = other.GetComponent<Zombie>();
+		if (zombie != null)
 		{
-			component.AddZombie(this.num);
+			zombie.AddZombie(this.num);
 			UnityEngine.Object.Destroy(base.gameObject);
 			MonoSingleton<SFXPlayer>.Instance().Play(SFXLibrary.instance.collect, false, false, 1f);
 		}

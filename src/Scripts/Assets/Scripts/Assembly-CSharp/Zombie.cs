@@ -140,13 +140,13 @@ public class Zombie : MonoBehaviour
 		while (zombie.prev != null)
 		{
 			Vector3 position = zombie.transform.position;
-			Vector3 position2 = zombie.prev.transform.position;
-			Vector3 vector = position2 - position;
-			vector.y = 0f;
-			float magnitude = vector.magnitude;
+			Vector3 prevPosition = zombie.prev.transform.position;
+			Vector3 toPrev = prevPosition - position;
+			toPrev.y = 0f;
+			float magnitude = toPrev.magnitude;
 			if (magnitude > this.distanceBetween)
 			{
-				zombie.prev.transform.position = zombie.transform.position + this.distanceBetween * vector.normalized;
+				zombie.prev.transform.position = zombie.transform.position + this.distanceBetween * toPrev.normalized;
 				zombie = zombie.prev;
 			}
 			else
@@ -206,16 +206,16 @@ public class Zombie : MonoBehaviour
 
 	private void OnCollisionEnter(Collision col)
 	{
-		Obstacle component = col.collider.GetComponent<Obstacle>();
-		if (component != null)
+		Obstacle touched = col.collider.GetComponent<Obstacle>();
+		if (touched != null)
 		{
-			if (!this.obstacles.Contains(component))
+			if (!this.obstacles.Contains(touched))
 			{
-				this.obstacles.Add(component);
+				this.obstacles.Add(touched);
 			}
 			if (this.obstacle == null)
 			{
-				this.obstacle = component;
+				this.obstacle = touched;
 				this.normal = col.contacts[0].normal;
 			}
 		}
@@ -223,14 +223,14 @@ public class Zombie : MonoBehaviour
 
 	private void OnCollisionExit(Collision col)
 	{
-		Obstacle component = col.collider.GetComponent<Obstacle>();
-		if (component != null)
+		Obstacle touched = col.collider.GetComponent<Obstacle>();
+		if (touched != null)
 		{
-			if (this.obstacles.Contains(component))
+			if (this.obstacles.Contains(touched))
 			{
-				this.obstacles.Remove(component);
+				this.obstacles.Remove(touched);
 			}
-			if (component == this.obstacle)
+			if (touched == this.obstacle)
 			{
 				this.obstacle = null;
 				this.normal = Vector3.zero;
@@ -276,8 +276,8 @@ public class Zombie : MonoBehaviour
 		}
 		if (!this.immortal)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.bloodPrefab);
-			gameObject.transform.position = base.transform.position + Vector3.up;
+			GameObject blood = UnityEngine.Object.Instantiate<GameObject>(this.bloodPrefab);
+			blood.transform.position = base.transform.position + Vector3.up;
 			MonoSingleton<SFXPlayer>.Instance().Play(SFXLibrary.instance.crash, false, true, 1f);
 		}
 	}
@@ -289,25 +289,25 @@ public class Zombie : MonoBehaviour
 		{
 			zombie = zombie.next;
 		}
-		int num2 = zombie.length;
-		num2 += num;
-		zombie.length = num2;
-		Zombie zombie2 = zombie;
+		int newLength = zombie.length;
+		newLength += num;
+		zombie.length = newLength;
+		Zombie tail = zombie;
 		int i = 1;
-		while (zombie2.prev != null)
+		while (tail.prev != null)
 		{
-			zombie2.length = num2;
-			zombie2 = zombie2.prev;
+			tail.length = newLength;
+			tail = tail.prev;
 			i++;
 		}
-		while (i < this.maxIntances && i < num2)
+		while (i < this.maxIntances && i < newLength)
 		{
-			Zombie zombie3 = UnityEngine.Object.Instantiate<Zombie>(zombie2);
-			zombie2.prev = zombie3;
-			zombie3.next = zombie2;
-			zombie3.transform.position = zombie2.transform.position;
-			zombie3.length = num2;
-			zombie2 = zombie3;
+			Zombie newTail = UnityEngine.Object.Instantiate<Zombie>(tail);
+			tail.prev = newTail;
+			newTail.next = tail;
+			newTail.transform.position = tail.transform.position;
+			newTail.length = newLength;
+			tail = newTail;
 			i++;
 		}
 	}

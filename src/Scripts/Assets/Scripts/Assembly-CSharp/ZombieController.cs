@@ -75,22 +75,22 @@ public class ZombieController : MonoBehaviour
 		{
 			return;
 		}
-		int num = 1;
+		int bodies = 1;
 		Zombie zombie = this.zombie;
 		while (zombie.prev != null)
 		{
-			num++;
+			bodies++;
 			zombie = zombie.prev;
 			zombie.length = this.zombie.length - 1;
 		}
-		if (num < this.zombie.length)
+		if (bodies < this.zombie.length)
 		{
-			Zombie zombie2 = UnityEngine.Object.Instantiate<Zombie>(zombie);
-			zombie.prev = zombie2;
-			zombie2.next = zombie;
-			zombie2.transform.position = zombie.transform.position;
-			zombie2.length = this.zombie.length - 1;
-			zombie = zombie2;
+			Zombie newTail = UnityEngine.Object.Instantiate<Zombie>(zombie);
+			zombie.prev = newTail;
+			newTail.next = zombie;
+			newTail.transform.position = zombie.transform.position;
+			newTail.length = this.zombie.length - 1;
+			zombie = newTail;
 		}
 		Zombie prev = this.zombie.prev;
 		int length = this.zombie.length;
@@ -131,10 +131,10 @@ public class ZombieController : MonoBehaviour
 		{
 			return;
 		}
-		float num = this.zombie.transform.position.z - this.startPos;
-		if (num > this.distance)
+		float runDistance = this.zombie.transform.position.z - this.startPos;
+		if (runDistance > this.distance)
 		{
-			this.distance = num;
+			this.distance = runDistance;
 		}
 		this.lblDistance.text = string.Empty + (int)this.distance;
 		if (this.zombie != null)
@@ -171,22 +171,22 @@ public class ZombieController : MonoBehaviour
 				this.zombie.Die();
 				if (!this.zombie.immortal)
 				{
-					int num2 = 1;
+					int bodies = 1;
 					Zombie zombie = this.zombie;
 					while (zombie.prev != null)
 					{
-						num2++;
+						bodies++;
 						zombie = zombie.prev;
 						zombie.length = this.zombie.length - 1;
 					}
-					if (num2 < this.zombie.length)
+					if (bodies < this.zombie.length)
 					{
-						Zombie zombie2 = UnityEngine.Object.Instantiate<Zombie>(zombie);
-						zombie.prev = zombie2;
-						zombie2.next = zombie;
-						zombie2.transform.position = zombie.transform.position;
-						zombie2.length = this.zombie.length - 1;
-						zombie = zombie2;
+						Zombie newTail = UnityEngine.Object.Instantiate<Zombie>(zombie);
+						zombie.prev = newTail;
+						newTail.next = zombie;
+						newTail.transform.position = zombie.transform.position;
+						newTail.length = this.zombie.length - 1;
+						zombie = newTail;
 					}
 					Zombie prev = this.zombie.prev;
 					int length = this.zombie.length;

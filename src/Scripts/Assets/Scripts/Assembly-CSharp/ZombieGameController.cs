@@ -106,15 +106,15 @@ public class ZombieGameController : MonoBehaviour
 		this.inGameMenu.SetActive(false);
 		this.gameOverMenu.SetActive(true);
 		MonoSingleton<SFXPlayer>.Instance().Play(SFXLibrary.instance.gameOver, false, false, 1f);
-		int num = PlayerPrefs.GetInt("Best", 0);
-		int num2 = (int)this.zombieController.distance;
-		if (num2 > num)
+		int best = PlayerPrefs.GetInt("Best", 0);
+		int result = (int)this.zombieController.distance;
+		if (result > best)
 		{
-			num = num2;
-			PlayerPrefs.SetInt("Best", num);
+			best = result;
+			PlayerPrefs.SetInt("Best", best);
 		}
-		this.lblResult.text = string.Empty + num2;
-		this.lblBest.text = string.Empty + num;
+		this.lblResult.text = string.Empty + result;
+		this.lblBest.text = string.Empty + best;
 		if (!AdsController.Instance().IsAdReady(AdsProvider.AdType.unskipablevideo))
 		{
 			this.btnContinue.SetActive(false);
