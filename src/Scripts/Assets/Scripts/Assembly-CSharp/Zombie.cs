@@ -117,8 +117,7 @@ public class Zombie : MonoBehaviour
 		{
 			this.jump = false;
 		}
-		Vector3 vector = this.speed * Vector3.forward;
-		base.transform.position += vector * Time.deltaTime;
+		base.transform.position += this.speed * Vector3.forward * Time.deltaTime;
 		if (this.next == null)
 		{
 			Vector3 position = base.transform.position + this.cameraShift;
@@ -143,8 +142,7 @@ public class Zombie : MonoBehaviour
 			Vector3 prevPosition = zombie.prev.transform.position;
 			Vector3 toPrev = prevPosition - position;
 			toPrev.y = 0f;
-			float magnitude = toPrev.magnitude;
-			if (magnitude > this.distanceBetween)
+			if (toPrev.magnitude > this.distanceBetween)
 			{
 				zombie.prev.transform.position = zombie.transform.position + this.distanceBetween * toPrev.normalized;
 				zombie = zombie.prev;
@@ -262,8 +260,7 @@ public class Zombie : MonoBehaviour
 		}
 		else if (this.obstacle != null && !this.obstacle.infinitLifes)
 		{
-			Obstacle obstacle = this.obstacle;
-			obstacle.health--;
+			this.obstacle.health--;
 			this.obstacle.SetNum();
 			if (this.obstacle.health <= 0)
 			{

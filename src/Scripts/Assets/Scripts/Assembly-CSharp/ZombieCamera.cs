@@ -16,8 +16,7 @@ public class ZombieCamera : MonoBehaviour
 		{
 			return;
 		}
-		Vector3 position = this.target.position + this.shift;
-		base.transform.position = position;
+		base.transform.position = this.target.position + this.shift;
 	}
 
 	private void LateUpdate()

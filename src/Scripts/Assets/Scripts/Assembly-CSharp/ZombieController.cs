@@ -59,7 +59,7 @@ public class ZombieController : MonoBehaviour
 
 	private void Start()
 	{
-		this.width = (float)Screen.width;
+		this.width = Screen.width;
 		this.zombiRB = this.zombie.GetComponent<Rigidbody>();
 		this.targetXPos = this.zombie.transform.position.x;
 	}

@@ -85,7 +85,6 @@ public class ZombieGameController : MonoBehaviour
 		ZombieGameController.state = ZombieGameController.GameState.play;
 		this.skyDome.SetActive(false);
 		this.zombie.AddZombie(3);
-		yield break;
 	}
 
 	public void StartGame()
@@ -137,7 +136,6 @@ public class ZombieGameController : MonoBehaviour
 		}
 		this.btnContinue.SetActive(false);
 		this.backContinue.SetActive(false);
-		yield break;
 	}
 
 	public void Restart()
