@@ -27,7 +27,11 @@ public static class Program
 			{
 				Scene.Drag(float.Parse(words[1]));
 			}
-			else if (words.Length != 1 || !Scene.Click(words[0]))
+			else if (words.Length == 1 && Scene.Click(words[0]))
+			{
+				Host.Step();
+			}
+			else
 			{
 				Console.WriteLine("> no such command or button on the screen: " + line);
 				continue;
