@@ -14,6 +14,13 @@ public static class Scene
 	public static SwitchSFX sfx;
 	public static Dictionary<string, Button> buttons;
 
+	// The clips are assets: like Unity's, they outlive a scene load, so the players keep knowing them.
+	static readonly AudioClip mainTheme = Clip("mainTheme", 60);
+	static readonly AudioClip gameOver = Clip("gameOver", 2);
+	static readonly AudioClip collect = Clip("collect", 0.5f);
+	static readonly AudioClip crash = Clip("crash", 0.5f);
+	static readonly AudioClip tap = Clip("tap", 0.2f);
+
 	public static void Register()
 	{
 		Host.scenes[0] = Build;
@@ -45,11 +52,11 @@ public static class Scene
 	{
 		buttons = new Dictionary<string, Button>();
 		SFXLibrary library = Make("SFXLibrary").AddComponent<SFXLibrary>();
-		library.mainTheme = Clip("mainTheme", 60);
-		library.gameOver = Clip("gameOver", 2);
-		library.collect = Clip("collect", 0.5f);
-		library.crash = Clip("crash", 0.5f);
-		library.tapSFX = Clip("tap", 0.2f);
+		library.mainTheme = mainTheme;
+		library.gameOver = gameOver;
+		library.collect = collect;
+		library.crash = crash;
+		library.tapSFX = tap;
 		Camera gameCamera = Make("GameCamera").AddComponent<Camera>();
 		Animator shopCamera = Make("ShopCamera").AddComponent<Animator>();
 		shopCamera.gameObject.AddComponent<Camera>();

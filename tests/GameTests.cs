@@ -301,6 +301,7 @@ public class GameTests
 		Assert.Same(music, MusicPlayer.Instance());
 		Assert.Same(sfx, SFXPlayer.Instance());
 		Assert.True(music.IsPlaying(SFXLibrary.instance.mainTheme));
+		Assert.Single(Object.FindObjectsOfType<AudioSource>(), source => source.isPlaying && source.clip.name == "mainTheme");
 		Assert.Equal(best, PlayerPrefs.GetInt("Best"));
 		Assert.True(best > 0);
 	}
