@@ -33,14 +33,14 @@ public class LevelGenerator : MonoBehaviour
 			int counter = pool[prefab.id].Count;
 			if (counter > 0)
 			{
-				PooledObject tmp = pool[prefab.id][counter-1];
+				PooledObject pooled = pool[prefab.id][counter-1];
 				pool[prefab.id].RemoveAt(counter-1);
-				tmp.gameObject.SetActive(true);
-				generatedObjects.Add(tmp);
+				pooled.gameObject.SetActive(true);
+				generatedObjects.Add(pooled);
 
 				usedFromPool++;
 
-				return tmp.gameObject;
+				return pooled.gameObject;
 			}
 		}
 
@@ -199,10 +199,8 @@ public class LevelGenerator : MonoBehaviour
 
 	public void GenerateFullLine(float placePos, int distLength)
 	{
-		int maxLines = numLines;
-
 		int carHealth = Random.Range(Mathf.Max(1, (int)(0.3f * zombie.length)-1), (int)(0.5f * zombie.length) + 1);
-		int minusLine = Random.Range(0, maxLines);
+		int minusLine = Random.Range(0, numLines);
 		if (useCars)
 		{
 			int i = minusLine;
@@ -210,14 +208,14 @@ public class LevelGenerator : MonoBehaviour
 
 			obs.SetActive(true);
 
-			Vector3 pos = new Vector3(left + lineWidth*(float)i, 0, placePos);
+			Vector3 pos = new Vector3(left + lineWidth*i, 0, placePos);
 			obs.transform.position = pos;
 
-			Obstacle r = obs.GetComponent<Obstacle>();
-			if (r != null)
+			Obstacle obstacle = obs.GetComponent<Obstacle>();
+			if (obstacle != null)
 			{
-				r.health = carHealth;
-				r.super = false;
+				obstacle.health = carHealth;
+				obstacle.super = false;
 			}
 		}
 
@@ -243,21 +241,21 @@ public class LevelGenerator : MonoBehaviour
 
 			obs.SetActive(true);
 
-			Vector3 pos = new Vector3(left + lineWidth * (float)i, 0, placePos);
+			Vector3 pos = new Vector3(left + lineWidth * i, 0, placePos);
 			obs.transform.position = pos;
 
-			Obstacle r = obs.GetComponent<Obstacle>();
-			if (r != null)
+			Obstacle obstacle = obs.GetComponent<Obstacle>();
+			if (obstacle != null)
 			{
-				r.health = health;
+				obstacle.health = health;
 				if (Random.Range(0, 100) == 2)
 				{
-					r.super = true;
-					r.health = 25;
+					obstacle.super = true;
+					obstacle.health = 25;
 				}
 				else
 				{
-					r.super = false;
+					obstacle.super = false;
 				}
 			}
 		}
@@ -300,11 +298,11 @@ public class LevelGenerator : MonoBehaviour
 				int newSegmentLength = Random.Range(minSegmentLength, segleft+1);
 				float length = 1+segmentLength*(newSegmentLength);
 				edge.transform.localScale = new Vector3(2, 1, length/10);
-				int lne = Random.Range(minusLine-1, minusLine+1);
-				Vector3 pos = new Vector3(left+lineWidth/2+lineWidth*lne, 0, lastObstaclePos-segmentLength/2+0.5f);
+				int line = Random.Range(minusLine-1, minusLine+1);
+				Vector3 pos = new Vector3(left+lineWidth/2+lineWidth*line, 0, lastObstaclePos-segmentLength/2+0.5f);
 				edge.transform.position = pos;
 
-				skipLine = lne;
+				skipLine = line;
 			}
 
 			int victims = Random.Range(distLength/4, (1 + distLength/2));
@@ -365,8 +363,6 @@ public class LevelGenerator : MonoBehaviour
 
 	public void GenerateBlocks(float placePos, int distLength)
 	{
-		int maxLines = numLines;
-
 		bool twoLines = false;
 
 		int edgeChance = 20;
@@ -393,25 +389,25 @@ public class LevelGenerator : MonoBehaviour
 
 						obs.SetActive(true);
 
-						Vector3 pos = new Vector3(left + lineWidth*(float)j, 0, placePos-((distLength-(i+1))*segmentLength));
+						Vector3 pos = new Vector3(left + lineWidth*j, 0, placePos-((distLength-(i+1))*segmentLength));
 						obs.transform.position = pos;
 
-						Obstacle r = obs.GetComponent<Obstacle>();
-						if (r != null)
+						Obstacle obstacle = obs.GetComponent<Obstacle>();
+						if (obstacle != null)
 						{
-							r.health = health;
+							obstacle.health = health;
 						}
 
 						health = (int)(Random.Range(1, 3)*(1 + zombie.length/2 + zombie.transform.position.z / 100));
 
 						if (Random.Range(0, 100) == 2)
 						{
-							r.super = true;
-							r.health = 25;
+							obstacle.super = true;
+							obstacle.health = 25;
 						}
 						else
 						{
-							r.super = false;
+							obstacle.super = false;
 						}
 					
 						spawnChance-=10;
@@ -442,7 +438,7 @@ public class LevelGenerator : MonoBehaviour
 			}
 			else
 			{
-				for (int j = 0; j < maxLines-1; j++)
+				for (int j = 0; j < numLines-1; j++)
 				{
 					if (Random.Range(0,100) < edgeChance)
 					{
@@ -497,14 +493,14 @@ public class LevelGenerator : MonoBehaviour
 
 			obs.SetActive(true);
 
-			Vector3 pos = new Vector3(left+lineWidth*(float)i, 0, placePos);
+			Vector3 pos = new Vector3(left+lineWidth*i, 0, placePos);
 			obs.transform.position = pos;
 
-			Obstacle r = obs.GetComponent<Obstacle>();
-			if (r != null)
+			Obstacle obstacle = obs.GetComponent<Obstacle>();
+			if (obstacle != null)
 			{
-				r.health = Random.Range(1,4);
-				r.super = false;
+				obstacle.health = Random.Range(1,4);
+				obstacle.super = false;
 			}
 		}
 
